@@ -1,0 +1,63 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class TCS_LevelHandler : MonoBehaviour
+{
+
+    public GameObject[] modes;
+    public GameObject[] levels;
+
+    void Awake()
+    {
+        if (!PlayerPrefs.HasKey("OwnedModeIndex0"))
+        {
+            PlayerPrefs.SetInt("OwnedModeIndex0", 1);
+        }
+
+        if (!PlayerPrefs.HasKey("OwnedModeIndex1"))
+        {
+            PlayerPrefs.SetInt("OwnedModeIndex1", 1);
+        }
+
+    }
+
+    void Start()
+    {
+        Check();
+    }
+
+    void Update()
+    {
+    }
+
+    void Check()
+    {
+        for (int i = 0; i < modes.Length; i++)
+        {
+            if (PlayerPrefs.HasKey("OwnedModeIndex" + i.ToString()))
+            {
+                modes[i].GetComponent<BoxCollider>().enabled = true;
+
+                GameObject priceLabel = modes[i].transform.Find("Price Label").gameObject;
+                priceLabel.SetActive(false);
+            }
+            else
+            {
+                modes[i].GetComponent<BoxCollider>().enabled = false;
+
+                GameObject priceLabel = modes[i].transform.Find("Price Label").gameObject;
+                priceLabel.SetActive(true);
+            }
+        }
+    }
+    
+    public void Purchase(int index)
+    {
+        PlayerPrefs.SetInt("OwnedModeIndex" + index, 1);
+
+        modes[index].SetActive(false);
+        modes[index].SetActive(true);
+
+        Check();
+    }
+}
