@@ -63,7 +63,7 @@ public class TCS_GameplayHandler : MonoBehaviour
 
         vehicleCamera = FindObjectOfType<RCC_Camera>();
 
-        switch (PlayerPrefs.GetString("Mode"))
+        switch (PlayerPrefs.GetString("SceneIndex"))
         {
             case "summer_mode":
 

@@ -77,11 +77,11 @@ public class TCS_MenuHandlerMainMenu : MonoBehaviour
 
     public GameObject Garage_cam;
     public GameObject Garage;
-    OrbitCamera orbit_cam;
+    TCS_OrbitCamera orbit_cam;
 
     void Start()
     {
-        orbit_cam = Garage_cam.GetComponent<OrbitCamera>();
+        orbit_cam = Garage_cam.GetComponent<TCS_OrbitCamera>();
         Time.timeScale = 1f;
 
         if (New_Tcs_Players.vehicles.Length > 0)
@@ -407,6 +407,7 @@ public class TCS_MenuHandlerMainMenu : MonoBehaviour
 
     public void Exit()
     {
+        Application.Quit();
     }
 
     public void Load_Level(string SceneName)

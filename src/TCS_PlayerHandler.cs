@@ -105,6 +105,9 @@ public class TCS_PlayerHandler : MonoBehaviour
     {
         totalEnergy -= Time.deltaTime * energyConsumption * Mathf.Lerp(0f, 1f, speed / 60f);
         totalEnergy = Mathf.Clamp(totalEnergy, 0f, 100f);
+
+        if (totalEnergy <= 0f)
+            TCS_GameplayHandler.Instance.GameOver(TCS_GameplayHandler.GameOverState.OutOfBattery);
     }
 
     private void OnTriggerEnter(Collider col)
