@@ -159,7 +159,9 @@ namespace UnityEngine
                 map[c] = component;
                 return component;
             }).ToList();
-            copy.transform.children = original.transform.children.Select(c => Copy(c.gameObject, map).transform).ToList();
+            foreach (Transform child in original.transform.children)
+                Copy(child.gameObject, map);
+            ((Transform)map[original.transform]).children = original.transform.children.Select(c => (Transform)map[c]).ToList();
             return copy;
         }
 

@@ -68,8 +68,10 @@ namespace UnityEngine
             get
             {
                 double m12 = 2.0 * (y * z - w * x), m02 = 2.0 * (x * z + w * y), m22 = 1.0 - 2.0 * (x * x + y * y);
-                double m10 = 2.0 * (x * y + w * z), m11 = 1.0 - 2.0 * (x * x + z * z);
-                return new Vector3(Degrees(Math.Asin(Math.Clamp(-m12, -1.0, 1.0))), Degrees(Math.Atan2(m02, m22)), Degrees(Math.Atan2(m10, m11)));
+                double m10 = 2.0 * (x * y + w * z), m11 = 1.0 - 2.0 * (x * x + z * z), cosX = Math.Sqrt(m10 * m10 + m11 * m11);
+                if (cosX < 1e-4)
+                    return new Vector3(Degrees(Math.Atan2(-m12, cosX)), Degrees(Math.Atan2(-m12 * 2.0 * (x * y - w * z), 1.0 - 2.0 * (y * y + z * z))), 0f);
+                return new Vector3(Degrees(Math.Atan2(-m12, cosX)), Degrees(Math.Atan2(m02, m22)), Degrees(Math.Atan2(m10, m11)));
             }
         }
 

@@ -39,6 +39,11 @@ namespace UnityEngine
             return base.GetHashCode();
         }
 
+        public override string ToString()
+        {
+            return name;
+        }
+
         internal Object Clone()
         {
             return (Object)MemberwiseClone();
