@@ -69,7 +69,7 @@ public static class Game
 
     static string Input(string command, string argument)
     {
-        TCS_PlayerHandler player = Object.FindObjectOfType<TCS_PlayerHandler>();
+        TCS_PlayerHandler player = TCS_GameplayHandler.Instance ? Object.FindObjectOfType<TCS_PlayerHandler>() : null;
         if ((command == "drive" || command == "touch" || command == "crash") && player == null)
             return "no player car here\n";
         switch (command)
