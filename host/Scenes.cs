@@ -116,7 +116,6 @@ public static class Scenes
         menu.soundsOFFSprite = new Sprite { name = "Sound Off" };
         menu.soundSprite = Indicator("Sound", canvas, menu.soundsONSprite).GetComponent<Image>();
         menu.spawnTransform = Make("Spawn Transform", null, 0f, 1.86f, 0f).transform;
-        menu.showroomCamera = Make("Showroom Camera");
         menu.Garage = Make("Garage");
         menu.Garage_cam = Make("Garage Camera", null, 0f, 3f, -10f);
         menu.Garage_cam.AddComponent<TCS_OrbitCamera>().target = menu.spawnTransform;

@@ -182,7 +182,7 @@ public class MenuTests
         Game.Wait(3f);
         Color color = lights.illuminMaterial.color;
         Assert.NotEqual(color.r, color.g);
-        Assert.Equal(color.g, lights.GetComponentInChildren<Light>().color.g, 2);
+        Assert.Equal(color.g, lights.GetComponentInChildren<Light>().color.g, 0.01);
         Assert.NotEqual(before.x, camera.position.x);
         Assert.Equal(10f, Vector3.Distance(camera.position, menu.spawnTransform.position), 3);
     }

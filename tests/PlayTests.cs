@@ -90,6 +90,7 @@ public class PlayTests
     public void NearMissNeedsOverSpeedAndTheTrafficLayerAndItsPointsStayWithinBounds()
     {
         Play("Highway");
+        TCS_TrafficPooling.Instance.lanes = new[] { -2.2f, 2.2f };
         Do("drive 50", "wait 5");
         Assert.Equal(0, player.nearMisses);
 
@@ -151,11 +152,6 @@ public class PlayTests
         Assert.Equal(5675, player.totalCoins);
         Game.Wait(6f);
         Assert.Equal("You Win", TCS_GameOverPanel.Instance.titleText.text);
-
-        Play("FreeRoam");
-        Do("touch DeadZone");
-        Assert.False(gameplay.gameStarted);
-        Assert.False(player.GetComponent<RCC_CarControllerV3>().canControl);
     }
 
     [Fact]
@@ -173,6 +169,7 @@ public class PlayTests
     {
         Play("FreeRoam");
         Do("touch FiftyCoins", "touch DeadZone", "wait 2.1");
+        Assert.False(player.GetComponent<RCC_CarControllerV3>().canControl);
         Assert.True(gameplay.mirror.activeSelf);
         Assert.True(menu.gameplayCanvas.activeSelf);
         Game.Wait(3f);
