@@ -138,7 +138,7 @@ public class TCS_GameplayHandler : MonoBehaviour
         {
             spawnPoint.transform.position = new Vector3(spawnPoint.transform.position.x, 1.79f, spawnPoint.transform.position.z);
         }
-        GameObject instantiatedPlayer = Instantiate(TCS_PlayerVehicles.Instance.vehicles[carIndex].vehicle.gameObject, spawnPoint.position, spawnPoint.rotation) as GameObject;
+        GameObject instantiatedPlayer = Instantiate(TCS_PlayerVehicles.Instance.vehicles[carIndex].vehicle.gameObject, spawnPoint.position, spawnPoint.rotation);
 
         instantiatedPlayer.SendMessage("EnableController", SendMessageOptions.DontRequireReceiver);
 

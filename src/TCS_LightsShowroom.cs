@@ -13,7 +13,7 @@ public class TCS_LightsShowroom : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        parentLights = (Light[])lightsMain.GetComponentsInChildren<Light>();
+        parentLights = lightsMain.GetComponentsInChildren<Light>();
 
         InvokeRepeating("ChangeColors", 3f, 3f);
     }

@@ -359,7 +359,7 @@ public class TCS_MenuHandlerMainMenu : MonoBehaviour
     {
         yield return new WaitForSeconds(0.1f);
 
-        spawnedPlayerVehicles[vehicleIndex].gameObject.transform.Find("ChassisJoint(Clone)").gameObject.GetComponent<Rigidbody>().isKinematic = true; ;
+        spawnedPlayerVehicles[vehicleIndex].gameObject.transform.Find("ChassisJoint(Clone)").gameObject.GetComponent<Rigidbody>().isKinematic = true;
         rotate_ = true;
     }
 
