@@ -56,8 +56,8 @@ public class TCS_PlayerHandler : MonoBehaviour
                 {
                     if (overSpeedCoins != 0)
                     {
-                        totalCoins += Mathf.CeilToInt(overSpeedCoins);
-                        TCS_Viewport.Instance.ShowPoints(Mathf.CeilToInt(overSpeedCoins));
+                        totalCoins += overSpeedCoins;
+                        TCS_Viewport.Instance.ShowPoints(overSpeedCoins);
 
                         overSpeedCoins = 0;
                         overSpeedCoinsFloat = 0f;
@@ -80,8 +80,8 @@ public class TCS_PlayerHandler : MonoBehaviour
                 {
                     if (overSpeedCoins != 0)
                     {
-                        totalCoins += Mathf.CeilToInt(overSpeedCoins);
-                        TCS_Viewport.Instance.ShowPoints(Mathf.CeilToInt(overSpeedCoins));
+                        totalCoins += overSpeedCoins;
+                        TCS_Viewport.Instance.ShowPoints(overSpeedCoins);
 
                         overSpeedCoins = 0;
                         overSpeedCoinsFloat = 0f;
@@ -250,7 +250,7 @@ public class TCS_PlayerHandler : MonoBehaviour
 
         if (TCS_GameplayHandler.Instance && TCS_GameplayHandler.Instance._gameType == TCS_GameplayHandler.GameType.highwayMode && col.gameObject.layer == LayerMask.NameToLayer("TrafficCar"))
         {
-            totalCoins += Mathf.CeilToInt(overSpeedCoins);
+            totalCoins += overSpeedCoins;
             overSpeedCoins = 0;
             overSpeedCoinsFloat = 0f;
 
@@ -268,7 +268,7 @@ public class TCS_PlayerHandler : MonoBehaviour
         RaycastHit hit;
         if (Physics.Raycast(w.transform.position, -Vector3.up, out hit, 10f))
         {
-            transform.position = new Vector3(transform.position.x, (hit.point.y + gap + w.radius / 1f) + (w.suspensionDistance / 2f), transform.position.z);
+            transform.position = new Vector3(transform.position.x, (hit.point.y + gap + w.radius) + (w.suspensionDistance / 2f), transform.position.z);
         }
     }
 
