@@ -5,7 +5,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Jobs 1 to 12: the main menu of scene "Home", as the host builds it and the player's commands drive it.
+// The main menu of scene "Home", as the host builds it and the player's commands drive it.
 public class MenuTests
 {
     TCS_MenuHandlerMainMenu menu;

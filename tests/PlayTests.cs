@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Jobs 13 to 24: play in "FreeRoam", "Highway" and "Arena", started from "Home" as the player would.
+// Play in "FreeRoam", "Highway" and "Arena", started from "Home" as the player would.
 public class PlayTests
 {
     TCS_PlayerHandler player;
